@@ -1,0 +1,9 @@
+public class GameSetting {
+
+	public float SE;
+	public float BGM;
+
+	public GameSetting() {
+	}
+
+}
