@@ -74,11 +74,15 @@ namespace UnityEngine
                 body.transform.position += (Vector3)(body.velocity * dt);
             }
 
+            // A body is pushed out of static colliders and of the bodies below it, already settled.
             List<Collider2D> colliders = Colliders();
             List<Collider2D> solid = colliders.Where(c => !c.isTrigger).ToList();
+            var settled = new HashSet<GameObject>(solid.Select(c => c.gameObject).Where(o => o.GetComponent<Rigidbody2D>() == null));
             foreach (Rigidbody2D body in bodies)
+            {
+                settled.Add(body.gameObject);
                 foreach (Collider2D own in solid.Where(c => c.gameObject == body.gameObject))
-                    foreach (Collider2D other in solid.Where(c => c.gameObject != body.gameObject))
+                    foreach (Collider2D other in solid.Where(c => c.gameObject != body.gameObject && settled.Contains(c.gameObject)))
                     {
                         var (ox, oy) = Overlap(own, other);
                         if (ox <= Epsilon || oy <= Epsilon) continue;
@@ -94,6 +98,7 @@ namespace UnityEngine
                             body.velocity = new Vector2(body.velocity.x, 0);
                         }
                     }
+            }
 
             // In contact: overlapping or sharing an edge of some length; corners alone do not count.
             var now = new HashSet<(Collider2D, Collider2D)>();
