@@ -39,13 +39,13 @@ public class Bomb : MonoBehaviour
     public void MoveLeftAction()
     {
         SoundManager.Instance.PlaySE(5);
-        this.transform.DOLocalMoveX(this.transform.position.x - 120.0f, 0.6f).SetEase(Ease.InOutSine);
+        this.transform.DOMoveX(this.transform.position.x - 120.0f, 0.6f).SetEase(Ease.InOutSine);
     }
 
     public void MoveRightAction()
     {
         SoundManager.Instance.PlaySE(5);
-        this.transform.DOLocalMoveX(this.transform.position.x + 120.0f, 0.6f).SetEase(Ease.InOutSine);
+        this.transform.DOMoveX(this.transform.position.x + 120.0f, 0.6f).SetEase(Ease.InOutSine);
     }
 
     void OnCollisionEnter2D(Collision2D coll)

@@ -39,7 +39,7 @@ public class Cage : MonoBehaviour
     {
         this.isMove = true;
         SoundManager.Instance.PlaySE(5);
-        this.transform.DOLocalMoveX(this.transform.position.x - 120.0f, 0.6f).SetEase(Ease.InOutSine).OnComplete(() =>
+        this.transform.DOMoveX(this.transform.position.x - 120.0f, 0.6f).SetEase(Ease.InOutSine).OnComplete(() =>
         {
             this.isMove = false;
         });
@@ -49,7 +49,7 @@ public class Cage : MonoBehaviour
     {
         this.isMove = true;
         SoundManager.Instance.PlaySE(5);
-        this.transform.DOLocalMoveX(this.transform.position.x + 120.0f, 0.6f).SetEase(Ease.InOutSine).OnComplete(() =>
+        this.transform.DOMoveX(this.transform.position.x + 120.0f, 0.6f).SetEase(Ease.InOutSine).OnComplete(() =>
         {
             this.isMove = false;
         });

@@ -316,7 +316,7 @@ public class Character : MonoBehaviour
         adSeq.AppendInterval(waitTime);
         adSeq.OnComplete(() =>
         {
-            if(this.gameObject != null)
+            if(this != null)
             {
                 au.showIntersAd(this.gameObject, index);
             }

@@ -42,7 +42,7 @@ public class Crate : MonoBehaviour
     {
         SoundManager.Instance.PlaySE(5);
 
-        transform.DOLocalMoveX(transform.position.x - 120, 0.6f).SetEase(Ease.InOutSine);
+        transform.DOMoveX(transform.position.x - 120, 0.6f).SetEase(Ease.InOutSine);
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ public class Crate : MonoBehaviour
     {
         SoundManager.Instance.PlaySE(5);
 
-        transform.DOLocalMoveX(transform.position.x + 120, 0.6f).SetEase(Ease.InOutSine);
+        transform.DOMoveX(transform.position.x + 120, 0.6f).SetEase(Ease.InOutSine);
     }
 
     void OnCollisionEnter2D(Collision2D coll)

@@ -55,6 +55,14 @@ namespace Tests
             Assert.Equal(new[] { At(1, 0), At(3, 0) }, All("Crate").Select(o => o.transform.position).OrderBy(p => p.x));
             Stands(All("Goal").Single(), 2, 0);
             Assert.False(GameSceneManager.isClear);
+
+            // Under a canvas that stands one cell to the right, the crate still slides one cell.
+            Enter(2);
+            Find("CanvasGame").transform.position = At(5, 4);
+            Tap(3, 0);
+            Tap(4, 0);
+            Run("wait 2");
+            Assert.Equal(new[] { At(2, 0), At(4, 0) }, All("Crate").Select(o => o.transform.position).OrderBy(p => p.x));
         }
 
         [Fact]
