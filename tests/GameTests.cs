@@ -59,9 +59,7 @@ namespace Tests
             // Under a canvas that stands one cell to the right, the crate still slides one cell.
             Enter(2);
             Find("CanvasGame").transform.position = At(5, 4);
-            Tap(3, 0);
-            Tap(4, 0);
-            Run("wait 2");
+            Move(3, 0, 4, 0);
             Assert.Equal(new[] { At(2, 0), At(4, 0) }, All("Crate").Select(o => o.transform.position).OrderBy(p => p.x));
         }
 
