@@ -66,7 +66,7 @@ public class Bomb : MonoBehaviour
         if (this.isExplosion) return;
         this.isExplosion = true;
 
-        GameObject explosion = Instantiate(Resources.Load("Prefabs/Explosion01") as GameObject) as GameObject;
+        GameObject explosion = Instantiate(Resources.Load("Prefabs/Explosion01") as GameObject);
         explosion.name = "Explosion01";
         explosion.transform.position = new Vector2(this.transform.position.x, this.transform.position.y + 120.0f);
         SoundManager.Instance.PlaySE(8);

@@ -75,12 +75,12 @@ public class Bottle : MonoBehaviour
     {
         gameObject.SetActive(false);
 
-        GameObject bottleExplosion = Instantiate(Resources.Load("Prefabs/Explosion01-light-nofire") as GameObject) as GameObject;
+        GameObject bottleExplosion = Instantiate(Resources.Load("Prefabs/Explosion01-light-nofire") as GameObject);
         bottleExplosion.transform.position = new Vector2(this.transform.position.x, this.transform.position.y + 90.0f);
         SoundManager.Instance.PlaySE(7);
 
 
-        GameObject bottleLeft = Instantiate(Resources.Load("Prefabs/BottleDestroyLeft") as GameObject) as GameObject;
+        GameObject bottleLeft = Instantiate(Resources.Load("Prefabs/BottleDestroyLeft") as GameObject);
         bottleLeft.transform.position = this.transform.position;
         Sequence bottleLeftSequence = DOTween.Sequence();
         bottleLeftSequence.AppendInterval(interval);
@@ -91,7 +91,7 @@ public class Bottle : MonoBehaviour
             Destroy(bottleLeft);
         });
 
-        GameObject bottleRight = Instantiate(Resources.Load("Prefabs/BottleDestroyRight") as GameObject) as GameObject;
+        GameObject bottleRight = Instantiate(Resources.Load("Prefabs/BottleDestroyRight") as GameObject);
         bottleRight.transform.position = this.transform.position;
 
         Sequence bottleRightSequence = DOTween.Sequence();

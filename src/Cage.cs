@@ -99,7 +99,7 @@ public class Cage : MonoBehaviour
 
         gameObject.SetActive(false);
 
-        GameObject jumpLeft = Instantiate(Resources.Load("Prefabs/CageDestroyLeft") as GameObject) as GameObject;
+        GameObject jumpLeft = Instantiate(Resources.Load("Prefabs/CageDestroyLeft") as GameObject);
         jumpLeft.transform.position = this.transform.position;
 
         Sequence sLeft = DOTween.Sequence();
@@ -111,7 +111,7 @@ public class Cage : MonoBehaviour
             Destroy(jumpLeft);
         });
 
-        GameObject jumpRight = Instantiate(Resources.Load("Prefabs/CageDestroyRight") as GameObject) as GameObject;
+        GameObject jumpRight = Instantiate(Resources.Load("Prefabs/CageDestroyRight") as GameObject);
         jumpRight.transform.position = this.transform.position;
 
         Sequence sRight = DOTween.Sequence();

@@ -41,7 +41,7 @@ public class Character : MonoBehaviour
         this.m_boxcollier2D.enabled = false;
         this.m_rigidbody2D.gravityScale = 0;
         this.animator.enabled = false;
-        this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterJump")) as Sprite;
+        this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterJump"));
 
         Vector3[] path = new[] {
             new Vector3(transform.position.x + 60, transform.transform.position.y + 30, 0),
@@ -53,7 +53,7 @@ public class Character : MonoBehaviour
             this.isMove = false;
             this.m_boxcollier2D.enabled = true;
             this.m_rigidbody2D.gravityScale = 100;
-            this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monster")) as Sprite;
+            this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monster"));
             this.animator.enabled = true;
         });
     }
@@ -70,7 +70,7 @@ public class Character : MonoBehaviour
         this.m_boxcollier2D.enabled = false;
         this.m_rigidbody2D.gravityScale = 0;
         this.animator.enabled = false;
-        this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterJump")) as Sprite;
+        this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterJump"));
 
         Vector3[] path = new[] {
             new Vector3(transform.position.x + 60, transform.transform.position.y + 120 + 30, 0),
@@ -81,7 +81,7 @@ public class Character : MonoBehaviour
             this.isMove = false;
             this.m_boxcollier2D.enabled = true;
             this.m_rigidbody2D.gravityScale = 100;
-            this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monster")) as Sprite;
+            this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monster"));
             this.animator.enabled = true;
         });
     }
@@ -94,7 +94,7 @@ public class Character : MonoBehaviour
         GameSceneManager.isGameOver = true;
         SoundManager.Instance.PlaySE(11);
         animator.enabled = false;
-        MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterPress")) as Sprite;
+        MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterPress"));
         transform.DOPunchScale(new Vector3(0.2F, 0F, 0F), 0.3f, 1, 0).SetEase(Ease.InOutSine);
 
         Sequence resultSeq = DOTween.Sequence();
@@ -146,7 +146,7 @@ public class Character : MonoBehaviour
         GameSceneManager.isGameOver = true;
         SoundManager.Instance.PlaySE(10);
         animator.enabled = false;
-        MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterCage")) as Sprite;
+        MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterCage"));
         transform.DOPunchScale(new Vector3(0.2F, 0F, 0F), 0.3f, 1, 0).SetEase(Ease.InOutSine);
         
         Sequence resultSeq = DOTween.Sequence();
@@ -202,7 +202,7 @@ public class Character : MonoBehaviour
         explosionSeq.AppendInterval(0.2f);
         explosionSeq.OnComplete(() =>
         {
-            MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterExplosion")) as Sprite;
+            MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterExplosion"));
         });
         
 
@@ -258,7 +258,7 @@ public class Character : MonoBehaviour
         goalSeq1.AppendInterval(1);
         goalSeq1.OnComplete(() =>
         {
-            MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterEatBefore")) as Sprite;
+            MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterEatBefore"));
         });
 
         Sequence goalSeq2 = DOTween.Sequence();
@@ -268,7 +268,7 @@ public class Character : MonoBehaviour
         goalSeq2.OnComplete(() =>
         {
             SoundManager.Instance.PlaySE(12);
-            MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterEatAfter")) as Sprite;
+            MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterEatAfter"));
         });
 
         ShowAdfurikunIntersAd(0, 4);

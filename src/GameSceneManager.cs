@@ -54,7 +54,7 @@ public class GameSceneManager : MonoBehaviour
 		//16:9の縦横比からどれだけカメラサイズを変えればいいのかを計算するための係数を作る
 		float targetaspect = 9.0f / 16.0f;
 		//現状の画面のアスペクト比
-		float _windowaspect = (float) Screen.width / (float) Screen.height;
+		float _windowaspect = (float) Screen.width / Screen.height;
 		//現在のアスペクト比を目標のアスペクト比で割り、カメラのサイズを変えるための係数を作る
 		float _scaleheight = _windowaspect / targetaspect;
 		//Mainカメラを取得し、Orthographic SizeをscaleHeightで割る

@@ -12,7 +12,7 @@ public class Shelf : MonoBehaviour
 	{
 		gameObject.SetActive(false);
 
-		GameObject shelfLeft = Instantiate(Resources.Load("Prefabs/ShelfDestroyLeft") as GameObject) as GameObject;
+		GameObject shelfLeft = Instantiate(Resources.Load("Prefabs/ShelfDestroyLeft") as GameObject);
 		shelfLeft.transform.position = this.transform.position;
 
 		Sequence sLeft = DOTween.Sequence();
@@ -26,7 +26,7 @@ public class Shelf : MonoBehaviour
 			Destroy(shelfLeft);
 		});
 
-		GameObject shelfRight = Instantiate(Resources.Load("Prefabs/ShelfDestroyRight") as GameObject) as GameObject;
+		GameObject shelfRight = Instantiate(Resources.Load("Prefabs/ShelfDestroyRight") as GameObject);
 		shelfRight.transform.position = this.transform.position;
 
 		Sequence sRight = DOTween.Sequence();

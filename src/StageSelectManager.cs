@@ -50,7 +50,7 @@ public class StageSelectManager : MonoBehaviour
 		float origin_aspect = 9.0f / 16.0f;
 		// Keeps the 9:16 visible width on other screens. For 1080x2160, 0.5/0.5625 gives about
 		// 0.889, so the orthographic size grows by 1.125.
-		float current_aspect = (float)Screen.width / (float)Screen.height;
+		float current_aspect = (float)Screen.width / Screen.height;
 		float tmp = current_aspect / origin_aspect;
 		Camera camera = Camera.main;
 		camera.orthographicSize *= (1.0f / tmp);
@@ -142,9 +142,9 @@ public class StageSelectManager : MonoBehaviour
 				// The mark is placed at the button's world position before parenting. SetParent
 				// keeps the world position by default, so the mark stays on the button.
 				stageClear.transform.position = new Vector3(gameButtonStage.transform.position.x, gameButtonStage.transform.position.y, gameButtonStage.transform.position.z);
-				RectTransform rectTransformStageClear = stageClear.AddComponent<RectTransform>() as RectTransform;
+				RectTransform rectTransformStageClear = stageClear.AddComponent<RectTransform>();
 				rectTransformStageClear.sizeDelta = new Vector2(150f, 150f);
-				Image imageStageClear = stageClear.AddComponent<Image>() as Image;
+				Image imageStageClear = stageClear.AddComponent<Image>();
 				imageStageClear.sprite = Resources.Load<Sprite>("Sprites/stageLock");
 				stageClear.transform.SetParent(gameButtonStage.transform);
 			}
@@ -155,9 +155,9 @@ public class StageSelectManager : MonoBehaviour
 
 				GameObject stageClear = new GameObject("StageClear");
 				stageClear.transform.position = new Vector3(gameButtonStage.transform.position.x, gameButtonStage.transform.position.y, gameButtonStage.transform.position.z);
-				RectTransform rectTransformStageClear = stageClear.AddComponent<RectTransform>() as RectTransform;
+				RectTransform rectTransformStageClear = stageClear.AddComponent<RectTransform>();
 				rectTransformStageClear.sizeDelta = new Vector2(150f, 150f);
-				Image imageStageClear = stageClear.AddComponent<Image>() as Image;
+				Image imageStageClear = stageClear.AddComponent<Image>();
 				imageStageClear.sprite = Resources.Load<Sprite>("Sprites/stageClear");
 				stageClear.transform.SetParent(gameButtonStage.transform);
 			}

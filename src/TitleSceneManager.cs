@@ -24,7 +24,7 @@ public class TitleSceneManager : MonoBehaviour
 	{
 		// 解像度固定
 		float origin_aspect = 9.0f / 16.0f;
-		float current_aspect = (float)Screen.width / (float)Screen.height;
+		float current_aspect = (float)Screen.width / Screen.height;
 		float tmp = current_aspect / origin_aspect;
 		Camera camera = Camera.main;
 		camera.orthographicSize *= (1.0f / tmp);
