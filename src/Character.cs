@@ -44,8 +44,8 @@ public class Character : MonoBehaviour
         this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterJump"));
 
         Vector3[] path = new[] {
-            new Vector3(transform.position.x + 60, transform.transform.position.y + 30, 0),
-            new Vector3(transform.position.x + 120, transform.transform.position.y - stepDownCount * 120f, 0)
+            new Vector3(transform.position.x + 60, transform.position.y + 30, 0),
+            new Vector3(transform.position.x + 120, transform.position.y - stepDownCount * 120f, 0)
             };
 
         transform.DOPath(path, 0.45f + stepDownCount * 0.2f, PathType.CatmullRom, PathMode.Full3D, 10).SetEase(Ease.InOutSine)
@@ -73,8 +73,8 @@ public class Character : MonoBehaviour
         this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterJump"));
 
         Vector3[] path = new[] {
-            new Vector3(transform.position.x + 60, transform.transform.position.y + 120 + 30, 0),
-            new Vector3(transform.position.x + 120, transform.transform.position.y + 120, 0)
+            new Vector3(transform.position.x + 60, transform.position.y + 120 + 30, 0),
+            new Vector3(transform.position.x + 120, transform.position.y + 120, 0)
             };
 
         transform.DOPath(path, 0.5f, PathType.CatmullRom, PathMode.Full3D, 10).SetEase(Ease.InOutSine).OnComplete(() => {

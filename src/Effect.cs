@@ -18,7 +18,7 @@ public class Effect : MonoBehaviour
 
         GameObject splashObject = new GameObject("splash");
         splashObject.tag = "Splash";
-        splashObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z);
+        splashObject.transform.position = gameObject.transform.position;
         RectTransform rectTransform = splashObject.AddComponent<RectTransform>();
         rectTransform.sizeDelta = new Vector2(340, 340);
         splashObject.transform.localScale = new Vector3(0.6f, 0.6f, 0);
@@ -44,7 +44,7 @@ public class Effect : MonoBehaviour
 
         GameObject splashObject = new GameObject("splash");
         splashObject.tag = "Splash";
-        splashObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z);
+        splashObject.transform.position = gameObject.transform.position;
         splashObject.transform.parent = gameObject.transform.parent;
         splashObject.transform.SetSiblingIndex(0);
         RectTransform rectTransform = splashObject.AddComponent<RectTransform>();

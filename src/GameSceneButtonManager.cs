@@ -102,7 +102,7 @@ public class GameSceneButtonManager : MonoBehaviour {
 		// ゲーム中リトライの場合、アドフリくんのインタースティシャルを再生する
 		GameObject player = GameObject.Find ("CanvasGame/Player");
 		if (player != null) {
-			GameObject.Find ("CanvasGame/Player").GetComponent<Character> ().ShowAdfurikunIntersAd (0, 0.3f);
+			player.GetComponent<Character> ().ShowAdfurikunIntersAd (0, 0.3f);
 		}
 	}
 

@@ -219,13 +219,13 @@ public class GameSceneManager : MonoBehaviour
 			Collider2D coll = Physics2D.OverlapPoint(pos);
 			if (coll)
 			{
-				GameObject collObj = coll.transform.gameObject;
+				GameObject collObj = coll.gameObject;
 				if(collObj != null){
-					if(collObj.gameObject.name == "Crate" || collObj.gameObject.name == "Bottle" || collObj.gameObject.name == "Cage" || collObj.gameObject.name == "Bomb"){
+					if(collObj.name == "Crate" || collObj.name == "Bottle" || collObj.name == "Cage" || collObj.name == "Bomb"){
 						Destroy(btnLeft);
 						Destroy(btnRight);
 
-						selectedGameObject = collObj.gameObject;
+						selectedGameObject = collObj;
 
 						//左のオブジェクトが置かれていない場合は操作ボタンを作る
 						if(!Physics2D.OverlapPoint(new Vector2(collObj.transform.position.x - 120, collObj.transform.position.y))){
@@ -235,8 +235,8 @@ public class GameSceneManager : MonoBehaviour
 							
 							//button
 							Sequence sequenceBtn = DOTween.Sequence();
-							sequenceBtn.Append(btnLeft.transform.DOLocalMoveX(btnLeft.transform.transform.position.x - 10, 0.4f).SetEase(Ease.InSine));
-							sequenceBtn.Append(btnLeft.transform.DOLocalMoveX(btnLeft.transform.transform.position.x, 0.4f).SetEase(Ease.OutSine));
+							sequenceBtn.Append(btnLeft.transform.DOLocalMoveX(btnLeft.transform.position.x - 10, 0.4f).SetEase(Ease.InSine));
+							sequenceBtn.Append(btnLeft.transform.DOLocalMoveX(btnLeft.transform.position.x, 0.4f).SetEase(Ease.OutSine));
 							sequenceBtn.SetLoops(-1);
 						}
 
@@ -248,11 +248,11 @@ public class GameSceneManager : MonoBehaviour
 							
 							//button
 							Sequence sequenceBtn = DOTween.Sequence();
-							sequenceBtn.Append(btnRight.transform.DOLocalMoveX(btnRight.transform.transform.position.x + 10, 0.4f).SetEase(Ease.InSine));
-							sequenceBtn.Append(btnRight.transform.DOLocalMoveX(btnRight.transform.transform.position.x, 0.4f).SetEase(Ease.OutSine));
+							sequenceBtn.Append(btnRight.transform.DOLocalMoveX(btnRight.transform.position.x + 10, 0.4f).SetEase(Ease.InSine));
+							sequenceBtn.Append(btnRight.transform.DOLocalMoveX(btnRight.transform.position.x, 0.4f).SetEase(Ease.OutSine));
 							sequenceBtn.SetLoops(-1);
 						}
-					}else if(collObj.gameObject.name == "Player" || collObj.gameObject.name == "PlayerTapErea"){
+					}else if(collObj.name == "Player" || collObj.name == "PlayerTapErea"){
 						Destroy(btnLeft);
 						Destroy(btnRight);
 
@@ -267,8 +267,8 @@ public class GameSceneManager : MonoBehaviour
 							
 							//button
 							Sequence sequenceBtn = DOTween.Sequence();
-							sequenceBtn.Append(btnRight.transform.DOLocalMoveX(btnRight.transform.transform.position.x + 10, 0.4f).SetEase(Ease.InSine));
-							sequenceBtn.Append(btnRight.transform.DOLocalMoveX(btnRight.transform.transform.position.x, 0.4f).SetEase(Ease.OutSine));
+							sequenceBtn.Append(btnRight.transform.DOLocalMoveX(btnRight.transform.position.x + 10, 0.4f).SetEase(Ease.InSine));
+							sequenceBtn.Append(btnRight.transform.DOLocalMoveX(btnRight.transform.position.x, 0.4f).SetEase(Ease.OutSine));
 							sequenceBtn.SetLoops(-1);
 
 						}else if(!Physics2D.OverlapPoint(new Vector2(collObj.transform.position.x + 120, collObj.transform.position.y + 120 + 60))){
@@ -279,54 +279,54 @@ public class GameSceneManager : MonoBehaviour
 								
 								//button
 								Sequence sequenceBtn = DOTween.Sequence();
-								sequenceBtn.Append(btnRight.transform.DOLocalMoveY(btnRight.transform.transform.position.y - 10, 0.4f).SetEase(Ease.InSine));
-								sequenceBtn.Append(btnRight.transform.DOLocalMoveY(btnRight.transform.transform.position.y, 0.4f).SetEase(Ease.OutSine));
+								sequenceBtn.Append(btnRight.transform.DOLocalMoveY(btnRight.transform.position.y - 10, 0.4f).SetEase(Ease.InSine));
+								sequenceBtn.Append(btnRight.transform.DOLocalMoveY(btnRight.transform.position.y, 0.4f).SetEase(Ease.OutSine));
 								sequenceBtn.SetLoops(-1);
 							}
 						}
 
 
-					}else if(collObj.gameObject.name == "btnLeft"){
+					}else if(collObj.name == "btnLeft"){
 						Destroy(btnLeft);
 						Destroy(btnRight);
 
-						if(selectedGameObject.gameObject.name == "Crate"){
-							selectedGameObject.gameObject.GetComponent<Crate>().MoveLeftAction();
-						}else if(selectedGameObject.gameObject.name == "Bottle"){
-							selectedGameObject.gameObject.GetComponent<Bottle>().MoveLeftAction();
-						}else if(selectedGameObject.gameObject.name == "Cage"){
-							selectedGameObject.gameObject.GetComponent<Cage>().MoveLeftAction();
-						}else if(selectedGameObject.gameObject.name == "Bomb"){
-							selectedGameObject.gameObject.GetComponent<Bomb>().MoveLeftAction();
+						if(selectedGameObject.name == "Crate"){
+							selectedGameObject.GetComponent<Crate>().MoveLeftAction();
+						}else if(selectedGameObject.name == "Bottle"){
+							selectedGameObject.GetComponent<Bottle>().MoveLeftAction();
+						}else if(selectedGameObject.name == "Cage"){
+							selectedGameObject.GetComponent<Cage>().MoveLeftAction();
+						}else if(selectedGameObject.name == "Bomb"){
+							selectedGameObject.GetComponent<Bomb>().MoveLeftAction();
 						}
-					}else if(collObj.gameObject.name == "btnRight"){
+					}else if(collObj.name == "btnRight"){
 						Destroy(btnLeft);
 						Destroy(btnRight);
-						if(selectedGameObject.gameObject.name == "Crate"){
-							selectedGameObject.gameObject.GetComponent<Crate>().MoveRightAction();
-						}else if(selectedGameObject.gameObject.name == "Bottle"){
-							selectedGameObject.gameObject.GetComponent<Bottle>().MoveRightAction();
-						}else if(selectedGameObject.gameObject.name == "Cage"){
-							selectedGameObject.gameObject.GetComponent<Cage>().MoveRightAction();
-						}else if(selectedGameObject.gameObject.name == "Bomb"){
-							selectedGameObject.gameObject.GetComponent<Bomb>().MoveRightAction();
+						if(selectedGameObject.name == "Crate"){
+							selectedGameObject.GetComponent<Crate>().MoveRightAction();
+						}else if(selectedGameObject.name == "Bottle"){
+							selectedGameObject.GetComponent<Bottle>().MoveRightAction();
+						}else if(selectedGameObject.name == "Cage"){
+							selectedGameObject.GetComponent<Cage>().MoveRightAction();
+						}else if(selectedGameObject.name == "Bomb"){
+							selectedGameObject.GetComponent<Bomb>().MoveRightAction();
 						}
-						else if(selectedGameObject.gameObject.name == "Player"){
+						else if(selectedGameObject.name == "Player"){
 							int moveNum = 0;
 							while(!Physics2D.OverlapPoint(new Vector2(selectedGameObject.transform.position.x + 120, selectedGameObject.transform.position.y + 60 - (moveNum + 1) * 120))){
 								moveNum ++;
 							}
-							selectedGameObject.gameObject.GetComponent<Character>().MoveRightAction(moveNum);
+							selectedGameObject.GetComponent<Character>().MoveRightAction(moveNum);
 						}
 					}
-					else if(collObj.gameObject.name == "btnRightUp"){
+					else if(collObj.name == "btnRightUp"){
 						Destroy(btnLeft);
 						Destroy(btnRight);
-						if(selectedGameObject.gameObject.name == "Player"){
-							selectedGameObject.gameObject.GetComponent<Character>().MoveRightUpAction();
+						if(selectedGameObject.name == "Player"){
+							selectedGameObject.GetComponent<Character>().MoveRightUpAction();
 						}
 					}
-					if(collObj.gameObject.name != "Ground")
+					if(collObj.name != "Ground")
 						collObj.transform.DOPunchScale(new Vector3(0.2f, 0, 0), 0.3f, 1, 0).SetEase(Ease.InOutSine);
 
 				}

@@ -141,7 +141,7 @@ public class StageSelectManager : MonoBehaviour
 				GameObject stageClear = new GameObject("StageClear");
 				// The mark is placed at the button's world position before parenting. SetParent
 				// keeps the world position by default, so the mark stays on the button.
-				stageClear.transform.position = new Vector3(gameButtonStage.transform.position.x, gameButtonStage.transform.position.y, gameButtonStage.transform.position.z);
+				stageClear.transform.position = gameButtonStage.transform.position;
 				RectTransform rectTransformStageClear = stageClear.AddComponent<RectTransform>();
 				rectTransformStageClear.sizeDelta = new Vector2(150f, 150f);
 				Image imageStageClear = stageClear.AddComponent<Image>();
@@ -154,7 +154,7 @@ public class StageSelectManager : MonoBehaviour
 				GameObject gameButtonStage = GameObject.Find("CanvasStageSelect/StageButtonPanel/ButtonStage" + (i + 1));
 
 				GameObject stageClear = new GameObject("StageClear");
-				stageClear.transform.position = new Vector3(gameButtonStage.transform.position.x, gameButtonStage.transform.position.y, gameButtonStage.transform.position.z);
+				stageClear.transform.position = gameButtonStage.transform.position;
 				RectTransform rectTransformStageClear = stageClear.AddComponent<RectTransform>();
 				rectTransformStageClear.sizeDelta = new Vector2(150f, 150f);
 				Image imageStageClear = stageClear.AddComponent<Image>();
