@@ -6,7 +6,7 @@ using DG.Tweening.Plugins.Options;
 public class Character : MonoBehaviour
 {
     private Rigidbody2D m_rigidbody2D;
-    private BoxCollider2D m_boxcollier2D;
+    private BoxCollider2D m_boxCollider2D;
 
     private Animator animator;
 
@@ -20,7 +20,7 @@ public class Character : MonoBehaviour
 
     void Start()
     {
-        m_boxcollier2D = GetComponent<BoxCollider2D>();
+        m_boxCollider2D = GetComponent<BoxCollider2D>();
 
         m_rigidbody2D = GetComponent<Rigidbody2D>();
 
@@ -38,7 +38,7 @@ public class Character : MonoBehaviour
 
         //移動中はコライダー無効
         this.isMove = true;
-        this.m_boxcollier2D.enabled = false;
+        this.m_boxCollider2D.enabled = false;
         this.m_rigidbody2D.gravityScale = 0;
         this.animator.enabled = false;
         this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterJump"));
@@ -51,7 +51,7 @@ public class Character : MonoBehaviour
         transform.DOPath(path, 0.45f + stepDownCount * 0.2f, PathType.CatmullRom, PathMode.Full3D, 10).SetEase(Ease.InOutSine)
         .OnComplete(() => {
             this.isMove = false;
-            this.m_boxcollier2D.enabled = true;
+            this.m_boxCollider2D.enabled = true;
             this.m_rigidbody2D.gravityScale = 100;
             this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monster"));
             this.animator.enabled = true;
@@ -67,7 +67,7 @@ public class Character : MonoBehaviour
 
         //移動中はコライダー無効
         this.isMove = true;
-        this.m_boxcollier2D.enabled = false;
+        this.m_boxCollider2D.enabled = false;
         this.m_rigidbody2D.gravityScale = 0;
         this.animator.enabled = false;
         this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monsterJump"));
@@ -79,7 +79,7 @@ public class Character : MonoBehaviour
 
         transform.DOPath(path, 0.5f, PathType.CatmullRom, PathMode.Full3D, 10).SetEase(Ease.InOutSine).OnComplete(() => {
             this.isMove = false;
-            this.m_boxcollier2D.enabled = true;
+            this.m_boxCollider2D.enabled = true;
             this.m_rigidbody2D.gravityScale = 100;
             this.MainSpriteRenderer.sprite = Instantiate(Resources.Load<Sprite>("Sprites/monster"));
             this.animator.enabled = true;

@@ -51,9 +51,9 @@ public class StageSelectManager : MonoBehaviour
 		// Keeps the 9:16 visible width on other screens. For 1080x2160, 0.5/0.5625 gives about
 		// 0.889, so the orthographic size grows by 1.125.
 		float current_aspect = (float)Screen.width / Screen.height;
-		float tmp = current_aspect / origin_aspect;
+		float scaleHeight = current_aspect / origin_aspect;
 		Camera camera = Camera.main;
-		camera.orthographicSize *= (1.0f / tmp);
+		camera.orthographicSize *= (1.0f / scaleHeight);
 
 		// 必要なオブジェクトを名前で検索し、取得
 		stageButtonPanel = GameObject.Find("CanvasStageSelect/StageButtonPanel");
@@ -138,15 +138,15 @@ public class StageSelectManager : MonoBehaviour
 			{
 				GameObject gameButtonStage = GameObject.Find("CanvasStageSelect/StageButtonPanel/ButtonStage" + (i + 1));
 
-				GameObject stageClear = new GameObject("StageClear");
+				GameObject stageLock = new GameObject("StageClear");
 				// The mark is placed at the button's world position before parenting. SetParent
 				// keeps the world position by default, so the mark stays on the button.
-				stageClear.transform.position = gameButtonStage.transform.position;
-				RectTransform rectTransformStageClear = stageClear.AddComponent<RectTransform>();
-				rectTransformStageClear.sizeDelta = new Vector2(150f, 150f);
-				Image imageStageClear = stageClear.AddComponent<Image>();
-				imageStageClear.sprite = Resources.Load<Sprite>("Sprites/stageLock");
-				stageClear.transform.SetParent(gameButtonStage.transform);
+				stageLock.transform.position = gameButtonStage.transform.position;
+				RectTransform rectTransformStageLock = stageLock.AddComponent<RectTransform>();
+				rectTransformStageLock.sizeDelta = new Vector2(150f, 150f);
+				Image imageStageLock = stageLock.AddComponent<Image>();
+				imageStageLock.sprite = Resources.Load<Sprite>("Sprites/stageLock");
+				stageLock.transform.SetParent(gameButtonStage.transform);
 			}
 
 			if(stage_state.StageStateList[i] == 2) // stageClear

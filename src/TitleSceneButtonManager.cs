@@ -34,35 +34,35 @@ public class TitleSceneButtonManager : MonoBehaviour {
 		GameSetting gameSetting = PlayerPrefsUtils.GetObject<GameSetting>("game_setting");
 
 		// 音量ボタン SE
-		GameObject objTobBtn = null;
+		GameObject objVolBtn = null;
 		if (gameSetting.SE >= 1.0f) {
-			objTobBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnSeVol5");
+			objVolBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnSeVol5");
 		} else if (gameSetting.SE == 0.75f) {
-			objTobBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnSeVol4");
+			objVolBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnSeVol4");
 		} else if (gameSetting.SE == 0.5f) {
-			objTobBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnSeVol3");
+			objVolBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnSeVol3");
 		} else if (gameSetting.SE == 0.25f) {
-			objTobBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnSeVol2");
+			objVolBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnSeVol2");
 		} else {
-			objTobBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnSeVol1");
+			objVolBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnSeVol1");
 		} 
-		Image songSettingBtnSE = objTobBtn.GetComponent<Image> ();
+		Image songSettingBtnSE = objVolBtn.GetComponent<Image> ();
 		songSettingBtnSE.sprite = GameObject.Instantiate<Sprite> (Resources.Load<Sprite>("Sprites/btnSoundVolOn"));
 
 		// 音量ボタン BGM
-		objTobBtn = null;
+		objVolBtn = null;
 		if (gameSetting.BGM >= 1.0f) {
-			objTobBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnBgmVol5");
+			objVolBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnBgmVol5");
 		} else if (gameSetting.BGM == 0.75f) {
-			objTobBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnBgmVol4");
+			objVolBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnBgmVol4");
 		} else if (gameSetting.BGM == 0.5f) {
-			objTobBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnBgmVol3");
+			objVolBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnBgmVol3");
 		} else if (gameSetting.BGM == 0.25f) {
-			objTobBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnBgmVol2");
+			objVolBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnBgmVol2");
 		} else {
-			objTobBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnBgmVol1");
+			objVolBtn = GameObject.Find ("CanvasUIFront/PanelSoundSetting/BtnBgmVol1");
 		} 
-		Image songSettingBtnBGM = objTobBtn.GetComponent<Image> ();
+		Image songSettingBtnBGM = objVolBtn.GetComponent<Image> ();
 		songSettingBtnBGM.sprite = GameObject.Instantiate<Sprite> (Resources.Load<Sprite>("Sprites/btnSoundVolOn"));
 
 		// フェードイン

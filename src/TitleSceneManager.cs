@@ -25,9 +25,9 @@ public class TitleSceneManager : MonoBehaviour
 		// 解像度固定
 		float origin_aspect = 9.0f / 16.0f;
 		float current_aspect = (float)Screen.width / Screen.height;
-		float tmp = current_aspect / origin_aspect;
+		float scaleHeight = current_aspect / origin_aspect;
 		Camera camera = Camera.main;
-		camera.orthographicSize *= (1.0f / tmp);
+		camera.orthographicSize *= (1.0f / scaleHeight);
 
 		// 必要なオブジェクトを名前で検索し、取得
 		btnRecommend = GameObject.Find("CanvasTitle/BtnRecommend");
