@@ -87,12 +87,10 @@ namespace Tests
         [InlineData(true)]
         public void Reaching_the_food_clears_the_stage_and_the_result_button_loads_the_next(bool nextCleared)
         {
-            Save(1);
+            Enter(1);
             StageState saved = Stages;
             saved.StageStateList[1] = nextCleared ? 2 : 0;
             PlayerPrefsUtils.SetObject("stage_state", saved);
-            Start();
-            Run("wait 1", "tap 540 960", "wait 1", "press CanvasStageSelect/StageButtonPanel/ButtonStage1", "wait 1.5");
             Move(0, 0, 1, 0, 1);
             Assert.False(GameSceneManager.isClear);
             Move(1, 0, 2, 0, 5);
